@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc.Rendering;
-using ZenriTra.OrchardCore.EditorialToolkit;
+using ZenriTra.OrchardCore.EditorialToolkit.Constants;
 using OrchardCore.DisplayManagement;
 using OrchardCore.DisplayManagement.Descriptors;
 using OrchardCore.DisplayManagement.Zones;
@@ -9,7 +9,7 @@ using OrchardCore.Mvc.Utilities;
 
 namespace ZenriTra.OrchardCore.EditorialToolkit.Shapes;
 
-[Feature("ZenriTra.OrchardCore.EditorialToolkit")]
+[Feature(FeatureIds.Area)]
 public sealed class EditorialContentZoneShapes : IShapeAttributeProvider
 {
     private const string ContentKey = "Content";
